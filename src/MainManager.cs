@@ -583,13 +583,13 @@ public class MainManager : MonoBehaviour
 			Quizz quizz;
 			if (categoryId == -1) {
 				int randcatToUse = UnityEngine.Random.Range (0, Prefs.Instance.catIDvalidate.Count);
-				// The chosen category is redrawn until it has more than i questions, because
-				// idsCATS[...][i] is indexed by the loop position. If no unlocked category has
-				// that many, this loop never ends.
-				while (DBManager.Instance.getCategoryCount (Prefs.Instance.catIDvalidate [randcatToUse], level) < (i + 1)) {
+				// The chosen category is redrawn until it still has an unused question; each draw
+				// takes the next entry of that category's random list, so no question comes twice.
+				while (idsCATS [randcatToUse].Count == 0) {
 					randcatToUse = UnityEngine.Random.Range (0, Prefs.Instance.catIDvalidate.Count);
 				}
-				quizz = DBManager.Instance.getQuizzCategoryFromLimit<Quizz> (idsCATS [randcatToUse] [i], 1, Prefs.Instance.catIDvalidate [randcatToUse], level);
+				quizz = DBManager.Instance.getQuizzCategoryFromLimit<Quizz> (idsCATS [randcatToUse] [0], 1, Prefs.Instance.catIDvalidate [randcatToUse], level);
+				idsCATS [randcatToUse].RemoveAt (0);
 			} else {
 				quizz = DBManager.Instance.getQuizzCategoryFromLimit<Quizz> (ids [i], 1, categoryId, level);
 			}

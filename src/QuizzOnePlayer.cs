@@ -252,7 +252,7 @@ public class QuizzOnePlayer : MonoBehaviour {
             // The 512x512 size is only a starting value; LoadImage resizes the texture to the size
             // of the cached image.
             Texture2D t2 = new Texture2D(512, 512, TextureFormat.RGBA32, false);
-            t2.LoadImage(ImageCacheManager.Instance.getImageCache(url, this.gameObject));
+            t2.LoadImage(ImageCacheManager.Instance.getImageCache(url, this.gameObject, "setTexture"));
 
             tex.sprite = Sprite.Create(t2, new Rect(0, 0, t2.width, t2.height), new Vector2(0, 0), 1);
             tex.color = new Color(tex.color.r, tex.color.g, tex.color.b, 1);

@@ -427,7 +427,7 @@ public class UIRootHome : MonoBehaviour {
                 }
                 else
                 {
-                    switchPanel(GlobalEnums.enumHomePanels.Categories);
+                    switchPanel(GlobalEnums.enumHomePanels.Home);
                 }
 				break;
 		}
