@@ -427,7 +427,7 @@ public class UIRootHome : MonoBehaviour {
                 }
                 else
                 {
-                    switchPanel(GlobalEnums.enumHomePanels.Home);
+                    switchPanel(GlobalEnums.enumHomePanels.Categories);
                 }
 				break;
 		}
