@@ -277,7 +277,9 @@ public static class Scenes
 		GameObject share = Obj("PanelFakeShare", root);
 		ui.panelFakeShare = share;
 		Label("LabelFakeShare", share.transform, "Capture d'écran");
+		// the picture rests below the centre, where a click zooms it
 		sharePic.initPos0 = Obj("FakeSharePos", share.transform).transform;
+		Rt(sharePic.initPos0).anchoredPosition = new Vector2(0, -200);
 		sharePic.screen = Img("FakeShareScreen", share.transform);
 		sharePic.screen.gameObject.AddComponent<Button>();
 		Listen(sharePic.screen.gameObject, sharePic.ClickShare);
@@ -428,6 +430,7 @@ public static class Scenes
 		mm.panelFakeShare = share;
 		Label("LabelFakeShare", share.transform, "Capture d'écran");
 		Transform sharePos = Obj("FakeSharePos", share.transform).transform;
+		Rt(sharePos).anchoredPosition = new Vector2(0, -200);
 		Image screen = Img("FakeShareScreen", share.transform);
 		screen.gameObject.AddComponent<Button>();
 		GameBtn("ButtonCloseShare", share.transform, "Fermer", enumButtonGameType.CloseFakeShare);
