@@ -17,12 +17,9 @@ public class QuizzResult : DBQuizzResult
 		QuizzResultDate = r.QuizzResultDate;
 	}
 
-	// The percent of good answers is recomputed from the counts.
+	// The percent of good answers is recomputed from the counts (0 without any).
 	public void quizzResultSetup()
 	{
-		if (QuizzTotalCount > 0)
-			QuizzResultPercent = Utils.getPercent(QuizzTotalCount, QuizzGoodCount, 0);
-		else
-			QuizzResultPercent = 0;
+		QuizzResultPercent = Utils.getPercent(QuizzTotalCount, QuizzGoodCount, 0);
 	}
 }
