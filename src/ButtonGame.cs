@@ -90,6 +90,7 @@ public class ButtonGame : MonoBehaviour {
 				if (playSFX && SoundManager.Instance.pref_sound.val) {
 					SoundEventManager.I.PlayMulti (FeedbackSFX);
 				}
+				playSFX = true;
 			}
 		}
 		switch (buttonType) {

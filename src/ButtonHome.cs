@@ -78,10 +78,10 @@ public class ButtonHome : MonoBehaviour {
 		
 		Prefs.Instance.OnClickButton(2);
 		
-		// playSFX is never reset to true, so after one delayed click this button stays silent on
-		// later plain clicks.
+		// playSFX is false only for the click that follows a delayed one, whose sound has played.
 		if(playSFX && SoundManager.Instance.pref_sound.val)
 		    SoundEventManager.I.PlayMulti(FeedbackSFX);
+		playSFX = true;
 
 		switch(buttonType)
 		{
@@ -431,18 +431,10 @@ public class ButtonHome : MonoBehaviour {
 				}
 					
 				// Every outcome, failed or cancelled as well as successful, re-reads the real
-				// sign-in state, so labels follow it. These handlers are never removed.
-				CollectionEventManager.eventGameServices_onSignInSucceeded += delegate() {
-					SwitchGSState (AndroidPlugin.GameServices.isSignedIn ());
-				};
-			
-				CollectionEventManager.eventGameServices_onSignInFailed += delegate() {		
-					SwitchGSState (AndroidPlugin.GameServices.isSignedIn ());
-				};
-			
-				CollectionEventManager.eventGameServices_onSignInCanceled += delegate() {
-					SwitchGSState (AndroidPlugin.GameServices.isSignedIn ());
-				};
+				// sign-in state, so labels follow it. OnDestroy removes these handlers.
+				CollectionEventManager.eventGameServices_onSignInSucceeded += onSignInEvent;
+				CollectionEventManager.eventGameServices_onSignInFailed += onSignInEvent;
+				CollectionEventManager.eventGameServices_onSignInCanceled += onSignInEvent;
 			
 				// The automatic login is tried only once per install, guarded by
 				// pref_FirstCheckGS.
@@ -455,5 +447,15 @@ public class ButtonHome : MonoBehaviour {
 				// Sets the initial look before any sign-in event arrives.
 				SwitchGSState (AndroidPlugin.GameServices.isSignedIn ());
 			}
+	}
+
+	void onSignInEvent() {
+		SwitchGSState (AndroidPlugin.GameServices.isSignedIn ());
+	}
+
+	void OnDestroy() {
+		CollectionEventManager.eventGameServices_onSignInSucceeded -= onSignInEvent;
+		CollectionEventManager.eventGameServices_onSignInFailed -= onSignInEvent;
+		CollectionEventManager.eventGameServices_onSignInCanceled -= onSignInEvent;
 	}
 }

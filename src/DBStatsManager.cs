@@ -371,10 +371,18 @@ public class DBStatsManager : MonoBehaviour
 
 
             // On veut récupérer toutes les résultats des questions
-            if (quizzLevel != -1)
+            // A level or category of -1 keeps every row, and any other value keeps only that one.
+            if (quizzLevel != -1 && categoryId != -1)
             {
-                // A level of -1 returns every row, and any other value keeps only that level.
+                res = db.Select<T>("from QuizzResult where QuizzLevel==? & CategoryID==?", quizzLevel, categoryId);
+            }
+            else if (quizzLevel != -1)
+            {
                 res = db.Select<T>("from QuizzResult where QuizzLevel==?", quizzLevel);
+            }
+            else if (categoryId != -1)
+            {
+                res = db.Select<T>("from QuizzResult where CategoryID==?", categoryId);
             }
             else
             {

@@ -256,11 +256,11 @@ public class MainManager : MonoBehaviour
 
 // check best cat
 
-			if (Prefs.Instance.pref_MbestCategory.val == -1 || (questionCount / (float)Prefs.Instance.allQuestions [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] * 100) > (Prefs.Instance.pref_MquestionCatValidate [Prefs.Instance.pref_MbestCategory.val] / (float)Prefs.Instance.allQuestions [Prefs.Instance.pref_MbestCategory.val] * 100)) {
+			if (Prefs.Instance.pref_MbestCategory.val == -1 || (Mquestion3Count / (float)Prefs.Instance.allQuestions [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] * 100) > (Prefs.Instance.pref_MquestionCatValidate [Prefs.Instance.pref_MbestCategory.val] / (float)Prefs.Instance.allQuestions [Prefs.Instance.pref_MbestCategory.val] * 100)) {
 				Debug.Log ("new high score");
 				Prefs.Instance.pref_MbestCategory.val = Prefs.Instance.catID [currentQuizz.CategoryID - 1];	
 			}
-			if (Prefs.Instance.pref_YbestCategory.val == -1 || (questionCount / (float)Prefs.Instance.allQuestions [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] * 100) > (Prefs.Instance.pref_YquestionCatValidate [Prefs.Instance.pref_YbestCategory.val] / (float)Prefs.Instance.allQuestions [Prefs.Instance.pref_YbestCategory.val] * 100)) {
+			if (Prefs.Instance.pref_YbestCategory.val == -1 || (Yquestion4Count / (float)Prefs.Instance.allQuestions [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] * 100) > (Prefs.Instance.pref_YquestionCatValidate [Prefs.Instance.pref_YbestCategory.val] / (float)Prefs.Instance.allQuestions [Prefs.Instance.pref_YbestCategory.val] * 100)) {
 				Debug.Log ("new high score");
 				Prefs.Instance.pref_YbestCategory.val = Prefs.Instance.catID [currentQuizz.CategoryID - 1];	
 			}
@@ -407,11 +407,10 @@ public class MainManager : MonoBehaviour
 			}
 
 			// MvalidCat, YvalidCat and GvalidCat only hold categories with at least one validated
-			// question, so reading index 0 assumes one exists; an empty list throws here and ends
-			// the coroutine.
-			float Mworst = MvalidCat [0];
-			float Yworst = YvalidCat [0];
-			float Gworst = GvalidCat [0];
+			// question, so a list is empty in a month or year with none yet; its worst stays as is.
+			float Mworst = MvalidCat.Count > 0 ? MvalidCat [0] : 0;
+			float Yworst = YvalidCat.Count > 0 ? YvalidCat [0] : 0;
+			float Gworst = GvalidCat.Count > 0 ? GvalidCat [0] : 0;
 			// With only one category in a list, the worst category stays unchanged; the minimum
 			// search runs only when there is something to compare against.
 			if (MvalidCat.Count > 1) {

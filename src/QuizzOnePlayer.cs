@@ -149,9 +149,9 @@ public class QuizzOnePlayer : MonoBehaviour {
 		}
         // The back-key flag applies to this single toggle only, so it is cleared on every path.
         backPhoneButton = false;
-		// isPaused flips even when neither branch ran, which happens when a call arrives while the
-		// close tween is still playing.
-		isPaused = !isPaused;
+		// The panel counts as paused until its close tween starts, also when a call arrives while
+		// that tween is still playing and neither branch ran.
+		isPaused = panelPause.activeSelf && !PauseIsPlayingReverse;
     }
 	IEnumerator delay_showPause(float delay) {
 		yield return new WaitForSeconds (delay);
@@ -219,6 +219,10 @@ public class QuizzOnePlayer : MonoBehaviour {
         // rescales the image.
         tex.rectTransform.sizeDelta = new Vector2(200, 200);
 
+        // Records the latest request, so a slower earlier download that finishes later is thrown
+        // away below.
+        lastImageUrl = url;
+
         if (url == string.Empty)
         {
             // AUCUN TEXTURE !
@@ -242,10 +246,6 @@ public class QuizzOnePlayer : MonoBehaviour {
             showIllustration();
             yield break;
         }
-
-        // Records the latest request, so a slower earlier download that finishes later is thrown
-        // away below.
-        lastImageUrl = url;
 
         if (ImageCacheManager.Instance.isUrlInCache(url))
         {
@@ -279,16 +279,17 @@ public class QuizzOnePlayer : MonoBehaviour {
         }
         else
         {
-            WWW www = new WWW(url);
+            using WWW www = new WWW(url);
             yield return www;
+
+            // A newer loadImage call has replaced this one, so its result, image or error, is
+            // dropped and cannot overwrite the current illustration.
+            if (lastImageUrl != url)
+                yield break;
 
             if (string.IsNullOrEmpty(www.error))
             {
                 Texture2D t = www.texture;
-                // A newer loadImage call has replaced this one, so its result is dropped and
-                // cannot overwrite the current illustration.
-                if (lastImageUrl != url)
-                    yield break;
 
                 Debug.Log("Img Url 2 get : " + url);
 
@@ -303,9 +304,10 @@ public class QuizzOnePlayer : MonoBehaviour {
                 if (www.responseHeaders.TryGetValue("EXPIRES", out urlVal))
                 {
                     // Reads an RFC 1123 date such as "Sun, 06 Nov 1994 08:49:37 GMT": the day is
-                    // at 5–6, the month name at 8–10, and the year at 12–15. A header in any other
-                    // layout will throw or be misparsed.
-                    string month = urlVal.Substring(8, 3);
+                    // at 5–6, the month name at 8–10, and the year at 12–15. Any other value, such
+                    // as "0" or "-1", counts as already expired, as HTTP reads an invalid date.
+                    bool rfc1123 = urlVal.Length >= 16;
+                    string month = rfc1123 ? urlVal.Substring(8, 3) : string.Empty;
                     string intMonth = string.Empty;
                     switch (month)
                     {
@@ -322,11 +324,11 @@ public class QuizzOnePlayer : MonoBehaviour {
                         case "Nov": intMonth = "11"; break;
                         case "Dec": intMonth = "12"; break;
                     }
-                    string date = urlVal.Substring(5, 2) + " " + intMonth + " " + urlVal.Substring(12, 4);
-                    System.DateTime expireDate = System.DateTime.ParseExact(date, "dd MM yyyy", null);
+                    string date = rfc1123 ? urlVal.Substring(5, 2) + " " + intMonth + " " + urlVal.Substring(12, 4) : string.Empty;
+                    System.DateTime expireDate;
                     // An expiry date that is today or earlier counts as expired, and the
                     // placeholder is shown instead of the image.
-                    if (expireDate <= System.DateTime.Now)
+                    if (!System.DateTime.TryParseExact(date, "dd MM yyyy", null, System.Globalization.DateTimeStyles.None, out expireDate) || expireDate <= System.DateTime.Now)
                     {
                         Debug.Log("l'url a expiré le " + urlVal);
                         urlExpired = true;

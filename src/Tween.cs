@@ -91,7 +91,9 @@ public abstract class Tween : MonoBehaviour {
 	{
 		if (effect == Effect.Loop)
 		{
-			Play();
+			// A loop replays in the direction it was started in.
+			if (_isReverse) PlayReverse();
+			else Play();
 		} else if (effect == Effect.Pong)
 		{
 			// Pong clears the finished direction's flag before starting the opposite one.

@@ -96,7 +96,8 @@ public class UITweenAlpha : MonoBehaviour {
 	{
 		if (effect == Effect.Loop)
 		{
-			Play();
+			if (_isReverse) PlayReverse();
+			else Play();
 		} else if (effect == Effect.Pong)
 		{
 			if (_isForward)

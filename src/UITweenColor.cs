@@ -96,7 +96,8 @@ public class UITweenColor : MonoBehaviour {
 	{
 		if (effect == Effect.Loop)
 		{
-			Play();
+			if (_isReverse) PlayReverse();
+			else Play();
 		} else if (effect == Effect.Pong)
 		{
 			// Pong clears the finished direction's flag before starting the opposite one.

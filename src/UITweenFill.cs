@@ -95,7 +95,8 @@ public class UITweenFill : MonoBehaviour {
 	{
 		if (effect == Effect.Loop)
 		{
-			Play();
+			if (_isReverse) PlayReverse();
+			else Play();
 		} else if (effect == Effect.Pong)
 		{
 			if (_isForward)

@@ -52,6 +52,12 @@ public class ComponentTests
 		Engine.Run(1.3f);
 		Assert.InRange(rt.anchoredPosition3D.x, 60, 90);
 		Assert.True(tp.isPlaying);
+		// a loop started reversed keeps going in reverse
+		tp.effect = Tween.Effect.Loop;
+		tp.Stop();
+		tp.PlayReverse();
+		Engine.Run(1.3f);
+		Assert.InRange(rt.anchoredPosition3D.x, 60, 90);
 	}
 
 	[Fact]

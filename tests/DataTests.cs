@@ -63,6 +63,8 @@ public class DataTests
 		Assert.Equal((1, 1, 0), (used.UsedCount, used.GoodAnswerCount, used.BadAnswerCount));
 		DBQuizzResult all = DBStatsManager.Instance.getQuizzResultStatsGlobal(-1, -1);
 		Assert.Equal((12, 7, 5, 58f), (all.QuizzTotalCount, all.QuizzGoodCount, all.QuizzBadCount, all.QuizzResultPercent));
+		Assert.Equal(0, DBStatsManager.Instance.getQuizzResultStatsGlobal(-1, 1).QuizzTotalCount);
+		Assert.Equal(10, DBStatsManager.Instance.getQuizzResultStatsGlobal(1, 3).QuizzTotalCount);
 		DBManager.Instance.deleteAllQuizz();
 		Assert.Equal(0, DBManager.Instance.totalQuizzCount());
 		Assert.False(DBManager.Instance.isQuizzExists(1));

@@ -30,10 +30,17 @@ public class MediaTests
 			Assert.Contains("* plays menu\n* opens URL " + Source, said);
 			SoundManager.Instance.pref_sound.val = false;
 			Assert.StartsWith("* opens URL " + Source, Play.Do("ImageSource"));
+			// a download that ends after the next question, which has no image, is dropped
+			QuizzOnePlayer qp = MainManager.Instance.quizzOnePlayer;
+			qp.loadImage(server.Url + "?late", "Bob", Source);
+			qp.loadImage("", "", "");
+			Play.Do("wait 1");
+			Assert.Same(qp.defaultTexture, Play.Get<Image>("Illustration").sprite.texture);
 		}
 	}
 
-	// url: "" (none), "closed" (a closed port) or "served"; expires: days from now, 0 for none.
+	// url: "" (none), "closed" (a closed port) or "served"; expires: days from now, 0 for none, or
+	// the header's own text.
 	[Theory]
 	[InlineData("", 200, null, 0, false)]
 	[InlineData("closed", 200, null, 0, false)]
@@ -41,7 +48,8 @@ public class MediaTests
 	[InlineData("served", 302, "http://127.0.0.1/photos/elsewhere.jpg", 0, true)]
 	[InlineData("served", 200, null, -2, false)]
 	[InlineData("served", 200, null, 30, true)]
-	public void IllustrationHeadersChooseTheImageOrTheDefaultArt(string url, int status, string location, int expires, bool shown)
+	[InlineData("served", 200, null, "0", false)]
+	public void IllustrationHeadersChooseTheImageOrTheDefaultArt(string url, int status, string location, object expires, bool shown)
 	{
 		Play.Start();
 		using (ImageServer server = new ImageServer(status, location, expires))
@@ -130,7 +138,7 @@ public class MediaTests
 		public readonly string Url;
 		public int Hits;
 
-		public ImageServer(int status, string location, int expires)
+		public ImageServer(int status, string location, object expires)
 		{
 			int port = FreePort();
 			Url = "http://127.0.0.1:" + port + "/pic.jpg";
@@ -148,8 +156,10 @@ public class MediaTests
 					c.Response.StatusCode = status;
 					if (location != null)
 						c.Response.RedirectLocation = location;
-					if (expires != 0)
-						c.Response.AddHeader("Expires", DateTime.UtcNow.AddDays(expires).ToString("R"));
+					if (expires is string text)
+						c.Response.AddHeader("Expires", text);
+					else if ((int)expires != 0)
+						c.Response.AddHeader("Expires", DateTime.UtcNow.AddDays((int)expires).ToString("R"));
 					c.Response.OutputStream.Write(pic, 0, pic.Length);
 					c.Response.Close();
 				}

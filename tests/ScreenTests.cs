@@ -152,10 +152,22 @@ public class ScreenTests
 		Assert.DoesNotContain("LabelGameServices", back);
 		Assert.DoesNotContain("LabelQuit", back);
 
+		// the home buttons' sign-in handlers go with them when the scene is left
+		int handlers = SignInHandlers();
+		Play.StartSeries("TabEasy", "Culture");
+		Play.Do("ButtonPause", "ButtonBackHome", "ButtonGameServices");
+		Assert.Equal(handlers, SignInHandlers());
+
 		Play.Start(data);
 		Assert.False(PluginScript.Instance.isSignedIn());
 		Assert.Contains("ButtonGSConnect: Se connecter", Play.Do("ButtonGameServices"));
 		Assert.Contains("ButtonGSConnect: Se déconnecter", Play.Do("ButtonGSConnect"));
+	}
+
+	static int SignInHandlers()
+	{
+		var field = typeof(CollectionEventManager).GetField("eventGameServices_onSignInSucceeded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		return ((System.Delegate)field.GetValue(null)).GetInvocationList().Length;
 	}
 
 	[Fact]

@@ -197,6 +197,22 @@ public class SeriesTests
 		Assert.Equal((-1, -1, 0, 0), (p.pref_YbestSerie.val, p.pref_YgoodAnswers.val, p.pref_YnumSerieValidate.val, p.pref_YquestionCatValidate[pos]));
 		Assert.Equal((-1, -1, 0), (p.pref_MbestSerie.val, p.pref_MgoodAnswers.val, p.pref_MnumSerieValidate.val));
 		Assert.Equal((3, 6, 2), (p.pref_GbestSerie.val, p.pref_GgoodAnswers.val, p.pref_GnumSerieValidate.val));
+
+		// the month's and year's best categories go by their own counts
+		Play.StartSeries("TabEasy", "Culture");
+		Play.PlaySeries();
+		int culture = p.catID[2];
+		Restart(data);
+		Play.StartSeries("TabMedium", "France");
+		Play.Do(Play.Answers()[0].name);
+		Assert.Equal((culture, culture), (p.pref_MbestCategory.val, p.pref_YbestCategory.val));
+		// a series that validates nothing new in a new month still sets the worst category
+		Play.Do("ButtonPause", "ButtonBackHome");
+		PlayerPrefs.SetInt("pref_recordsMonth", DateTime.Now.Month % 12 + 1);
+		Restart(data);
+		Play.StartSeries("TabEasy", "Culture");
+		Play.PlaySeries();
+		Assert.Equal(culture, p.pref_GworstCategory.val);
 	}
 
 	[Fact]

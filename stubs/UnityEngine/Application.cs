@@ -152,7 +152,7 @@ namespace UnityEngine
 
 	// GET through HttpClient (no automatic redirect) or file://, done in the constructor, so
 	// `yield return www` resumes next frame. error is null when fine, set on failure and on 4xx/5xx.
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static HttpClient client;
 
@@ -202,5 +202,8 @@ namespace UnityEngine
 				return tex;
 			}
 		}
+
+		// Releases the downloaded bytes.
+		public void Dispose() { bytes = new byte[0]; }
 	}
 }
