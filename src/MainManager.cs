@@ -241,8 +241,8 @@ public class MainManager : MonoBehaviour
 
 			// Total pour cat : Cat0+1
 			int questionCount = Prefs.Instance.pref_questionCatValidate [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] + 1;
-			int Mquestion3Count = Prefs.Instance.pref_MquestionCatValidate [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] + 1;
-			int Yquestion4Count = Prefs.Instance.pref_YquestionCatValidate [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] + 1;
+			int MquestionCount = Prefs.Instance.pref_MquestionCatValidate [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] + 1;
+			int YquestionCount = Prefs.Instance.pref_YquestionCatValidate [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] + 1;
 			// question validate true
 			Prefs.Instance.pref_questionValidate [currentQuizz.QuizzID - 1] = 1;
 			// ajouter un au nombre de bonne reponses validees
@@ -256,11 +256,11 @@ public class MainManager : MonoBehaviour
 
 // check best cat
 
-			if (Prefs.Instance.pref_MbestCategory.val == -1 || (Mquestion3Count / (float)Prefs.Instance.allQuestions [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] * 100) > (Prefs.Instance.pref_MquestionCatValidate [Prefs.Instance.pref_MbestCategory.val] / (float)Prefs.Instance.allQuestions [Prefs.Instance.pref_MbestCategory.val] * 100)) {
+			if (Prefs.Instance.pref_MbestCategory.val == -1 || (MquestionCount / (float)Prefs.Instance.allQuestions [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] * 100) > (Prefs.Instance.pref_MquestionCatValidate [Prefs.Instance.pref_MbestCategory.val] / (float)Prefs.Instance.allQuestions [Prefs.Instance.pref_MbestCategory.val] * 100)) {
 				Debug.Log ("new high score");
 				Prefs.Instance.pref_MbestCategory.val = Prefs.Instance.catID [currentQuizz.CategoryID - 1];	
 			}
-			if (Prefs.Instance.pref_YbestCategory.val == -1 || (Yquestion4Count / (float)Prefs.Instance.allQuestions [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] * 100) > (Prefs.Instance.pref_YquestionCatValidate [Prefs.Instance.pref_YbestCategory.val] / (float)Prefs.Instance.allQuestions [Prefs.Instance.pref_YbestCategory.val] * 100)) {
+			if (Prefs.Instance.pref_YbestCategory.val == -1 || (YquestionCount / (float)Prefs.Instance.allQuestions [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] * 100) > (Prefs.Instance.pref_YquestionCatValidate [Prefs.Instance.pref_YbestCategory.val] / (float)Prefs.Instance.allQuestions [Prefs.Instance.pref_YbestCategory.val] * 100)) {
 				Debug.Log ("new high score");
 				Prefs.Instance.pref_YbestCategory.val = Prefs.Instance.catID [currentQuizz.CategoryID - 1];	
 			}
@@ -271,8 +271,8 @@ public class MainManager : MonoBehaviour
 			// The incremented per-category counts are written only after all three best-category
 			// checks have run.
 			Prefs.Instance.pref_questionCatValidate [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] = questionCount;
-			Prefs.Instance.pref_MquestionCatValidate [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] = Mquestion3Count;
-			Prefs.Instance.pref_YquestionCatValidate [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] = Yquestion4Count;
+			Prefs.Instance.pref_MquestionCatValidate [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] = MquestionCount;
+			Prefs.Instance.pref_YquestionCatValidate [Prefs.Instance.catID [currentQuizz.CategoryID - 1]] = YquestionCount;
 			newValidate = true;
 		}
 
