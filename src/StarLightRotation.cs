@@ -11,6 +11,6 @@ public class StarLightRotation : MonoBehaviour {
     void Update()
     {
         // Spins about Z at 30 degrees per second, scaled by frame time.
-        transform.transform.Rotate(new Vector3(0,0,30)*Time.deltaTime);
+        transform.Rotate(new Vector3(0,0,30)*Time.deltaTime);
     }
 }

@@ -15,7 +15,7 @@ public class TextureIllustration : MonoBehaviour {
     public void hideMe() {
         // Plays only from the start scale, so a tween that is already running or finished is not
         // restarted.
-        if (gameObject.transform.localScale == ts.@from)
+        if (gameObject.transform.localScale == ts.from)
         {
             ts.Play();
         }
