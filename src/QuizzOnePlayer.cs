@@ -144,7 +144,7 @@ public class QuizzOnePlayer : MonoBehaviour {
 			BackPauseAnim.Play ();
 
 			StopCoroutine ("delay_showPause");
-			StopCoroutine ("delay_showPause");
+			StopCoroutine ("delay_hidePause");
 			StartCoroutine ("delay_showPause", pauseAnim.time);
 		}
         // The back-key flag applies to this single toggle only, so it is cleared on every path.
@@ -172,8 +172,6 @@ public class QuizzOnePlayer : MonoBehaviour {
         Button5.resetButton();
         Button6.resetButton();
     }
-
-    private static Dictionary<string,int> dy;
 
     /// <summary>
     /// Normal shows four answers; Hard also shows buttons 5 and 6. Any other value leaves the
@@ -227,7 +225,7 @@ public class QuizzOnePlayer : MonoBehaviour {
         {
             // AUCUN TEXTURE !
             LabelImageSource.gameObject.SetActive(false);
-            tex.sprite = Sprite.Create((Texture2D)(defaultTexture), new Rect(0, 0, defaultTexture.width, defaultTexture.height), new Vector2(0, 0), 1);
+            tex.sprite = Sprite.Create((Texture2D)defaultTexture, new Rect(0, 0, defaultTexture.width, defaultTexture.height), new Vector2(0, 0), 1);
             tex.preserveAspect = true;
 
             int maxW = 189;
@@ -346,7 +344,7 @@ public class QuizzOnePlayer : MonoBehaviour {
                         {
                             Debug.Log("PHOTO UNAVAILABLE : " + url);
                             LabelImageSource.gameObject.SetActive(false);
-                            tex.sprite = Sprite.Create((Texture2D)(defaultTexture), new Rect(0, 0, defaultTexture.width, defaultTexture.height), new Vector2(0, 0), 1);
+                            tex.sprite = Sprite.Create((Texture2D)defaultTexture, new Rect(0, 0, defaultTexture.width, defaultTexture.height), new Vector2(0, 0), 1);
                             tex.preserveAspect = true;
 
                             int maxWtmp = 189;
@@ -398,7 +396,7 @@ public class QuizzOnePlayer : MonoBehaviour {
                 // On a network error the placeholder is shown without resizing and without a
                 // credit label.
                 Debug.Log("Erreur réseau, pas d'image !");
-                tex.sprite = Sprite.Create((Texture2D)(defaultTexture), new Rect(0, 0, defaultTexture.width, defaultTexture.height), new Vector2(0, 0), 1);
+                tex.sprite = Sprite.Create((Texture2D)defaultTexture, new Rect(0, 0, defaultTexture.width, defaultTexture.height), new Vector2(0, 0), 1);
 
                 MainManager.Instance.projoManager.setTweenPostion(GlobalEnums.enumProjoDirection.ToTop);
                 showIllustration();
