@@ -140,8 +140,7 @@ public class ImageCacheManager : MonoBehaviour
         if (Text == null)
             return string.Empty;
         System.Text.StringBuilder str = new System.Text.StringBuilder();
-        string strLowerCase = null;
-        strLowerCase = Text.Trim().ToLower();
+        string strLowerCase = Text.Trim().ToLower();
         foreach (char value in strLowerCase)
         {
             if ("abcdefghijklmnopqrstuvwxyz1234567890".Contains(value.ToString()))
