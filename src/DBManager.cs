@@ -130,7 +130,7 @@ public class DBManager : MonoBehaviour
 	    		{
 	    			// copy the database in persistance memory for acces
 	    			byte[] file = quizzDB.bytes;
-					WorkAround.IO.File.WriteAllBytes(Application.persistentDataPath + "/db11.box", file);
+					File.WriteAllBytes(Application.persistentDataPath + "/db11.box", file);
 
 	    			// set the new version of the quizz database
 	    			PlayerPrefs.SetInt("version", version);
