@@ -41,7 +41,7 @@ public class UITweenAlpha : MonoBehaviour {
 	/// </summary>
 	protected float lerp = -1;
 	protected float startTime;
-	protected CanvasGroup rt;
+	protected CanvasGroup canvasGroup;
 	protected bool init = false;
 	protected Graphic graphic;
 
@@ -53,11 +53,11 @@ public class UITweenAlpha : MonoBehaviour {
 	{
 		if (init) return;
 		init = true;
-		rt = GetComponent<CanvasGroup>();
+		canvasGroup = GetComponent<CanvasGroup>();
 		// These are read only on the first InitG, so they capture the alpha at Awake or at the
 		// first Play, not later.
-		if (fromCurrent) from = rt.alpha;
-		if (toCurrent) to = rt.alpha;
+		if (fromCurrent) from = canvasGroup.alpha;
+		if (toCurrent) to = canvasGroup.alpha;
 	}
 	void Start () {
 		if (playOnStart == PlayOnStart.Play) Play();
@@ -80,7 +80,7 @@ public class UITweenAlpha : MonoBehaviour {
 			lerp += (1 / time) * Time.deltaTime;
 			lerp = Mathf.Clamp01(lerp);
 
-			rt.alpha = mfrom + (mto - mfrom) * curve.Evaluate(lerp);
+			canvasGroup.alpha = mfrom + (mto - mfrom) * curve.Evaluate(lerp);
 
 			if (lerp >= 1)
 			{
@@ -122,7 +122,7 @@ public class UITweenAlpha : MonoBehaviour {
 		mfrom = from;
 		mto = to;
 		// Alpha jumps to the start value at once, even while a delay is pending.
-		rt.alpha = mfrom;
+		canvasGroup.alpha = mfrom;
 		startTime = Time.time;
 		lerp = 0;
 		_isForward = true;
@@ -133,7 +133,7 @@ public class UITweenAlpha : MonoBehaviour {
 		InitG();
 		mfrom = to;
 		mto = from;
-		rt.alpha = mfrom;
+		canvasGroup.alpha = mfrom;
 		startTime = Time.time;
 		lerp = 0;
 		_isReverse = true;
